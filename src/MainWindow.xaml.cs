@@ -75,7 +75,7 @@ namespace PDF_OCR
         private void listboxPDFfiles_DragEnter(object sender, DragEventArgs e)
         {
             myClass_ListBox_Control myClass_ListBox_Control = new myClass_ListBox_Control();
-            myClass_ListBox_Control.DorgEnter(e);
+            myClass_ListBox_Control.DragEnter(e);
         }
 
         private void listboxPDFfiles_Drop(object sender, DragEventArgs e)
@@ -87,7 +87,7 @@ namespace PDF_OCR
                 listboxPDFfiles.Items.Clear();
             }
             myClass_ListBox_Control myClass_ListBox_Control = new myClass_ListBox_Control();
-            myClass_ListBox_Control.DargDrop(listboxPDFfiles, e);
+            myClass_ListBox_Control.DragDrop(listboxPDFfiles, e);
             btnStart.IsEnabled = true;
 
         }

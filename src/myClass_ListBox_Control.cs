@@ -11,7 +11,7 @@ namespace PDF_OCR
     public class myClass_ListBox_Control
     {
         //ドラッグ中　ファイルならコピー
-        public void DorgEnter(DragEventArgs e)
+        public void DragEnter(DragEventArgs e)
         {
             if (e.Data.GetDataPresent(DataFormats.FileDrop))
             {
@@ -24,7 +24,7 @@ namespace PDF_OCR
         }
 
         //ドロップ　PDFファイルのパスのみリストへ追加
-        public void DargDrop(ListBox listBox, DragEventArgs e)
+        public void DragDrop(ListBox listBox, DragEventArgs e)
         {
             string[] files = e.Data.GetData(DataFormats.FileDrop) as string[];
             if (files == null) { return; }
